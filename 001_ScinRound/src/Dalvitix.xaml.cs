@@ -57,8 +57,7 @@ namespace ScinRound
             get { return colorMass; }
         }
         /// <summary>
-        /// Width and Height are read as set on the control; if they were never set, WPF reports
-        /// them as NaN.
+        /// Width and Height as set on the control in its XAML.
         /// </summary>
         public Point gsWH // Width and Height of scin;
         {

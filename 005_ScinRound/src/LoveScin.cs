@@ -62,8 +62,7 @@ namespace ScinRound
         {
             get
             {
-                // WPF leaves Width and Height as NaN unless they are set, so this point can hold
-                // NaN.
+                // Width and Height are set on the control in its XAML.
                 return (new Point(
                     this.Width,
                     this.Height));

@@ -57,6 +57,7 @@ namespace VelmeVan
         private static void Main()
         {
             var app = new Application { ShutdownMode = ShutdownMode.OnMainWindowClose };
+            app.Resources["labelBrush"] = Brushes.SteelBlue; app.Resources["backBrush"] = Brushes.WhiteSmoke;
             app.Run(new SolnebexStart());
         }
         public SolnebexStart()
@@ -630,11 +631,12 @@ namespace VelmeVan
         {
             if (isGlow)
             {
-                OuterGlowBitmapEffect og = new OuterGlowBitmapEffect();
-                og.GlowColor = clr;
-                og.GlowSize = 20;
+                DropShadowEffect og = new DropShadowEffect();
+                og.Color = clr;
+                og.ShadowDepth = 0;
+                og.BlurRadius = 20;
                 og.Opacity = 0.8;
-                momCnv.Margin = new Thickness(30); c_scin.Margin = new Thickness(15); c_scin.BitmapEffect = og;
+                momCnv.Margin = new Thickness(30); c_scin.Margin = new Thickness(15); c_scin.Effect = og;
                 initSolnebex.gsGlowC = clr;
                 return;
             }
@@ -642,7 +644,7 @@ namespace VelmeVan
             {
                 momCnv.Margin = new Thickness(0);
                 c_scin.Margin = new Thickness(0);
-                c_scin.BitmapEffect = null;
+                c_scin.Effect = null;
                 return;
             }
         }

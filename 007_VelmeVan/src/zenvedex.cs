@@ -47,10 +47,11 @@ namespace VelmeVan
             Timeline.SetDesiredFrameRate(anim, 25);
             BeginAnimation(OpacityProperty, anim);
 
-            OuterGlowBitmapEffect effect = new OuterGlowBitmapEffect();
-            effect.GlowColor = Colors.Red;
-            effect.GlowSize = 10;
-            this.BitmapEffect = effect;
+            DropShadowEffect effect = new DropShadowEffect();
+            effect.Color = Colors.Red;
+            effect.ShadowDepth = 0;
+            effect.BlurRadius = 10;
+            this.Effect = effect;
         }
     }
 

@@ -51,8 +51,7 @@ namespace ScinRound
         #endregion
 
         /// <summary>
-        /// Reads the Width and Height properties, which WPF leaves as NaN unless something sets
-        /// them.
+        /// Reads the Width and Height properties set on the control in its XAML.
         /// </summary>
         public Point gsWH  //Метод передающий размерность интерфейса главной форме
         {

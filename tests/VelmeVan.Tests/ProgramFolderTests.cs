@@ -1,6 +1,7 @@
 using System.Reflection;
 using System.Reflection.Metadata;
 using System.Reflection.PortableExecutable;
+using System.Resources;
 using Xunit;
 
 // WPF does not run here: these read the program folder that the build made, as the program uses it.
@@ -8,6 +9,7 @@ public class ProgramFolderTests
 {
     static readonly string Dir = typeof(ProgramFolderTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
         .Single(a => a.Key == "ProgramDir").Value!;
+    static readonly byte[] Png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 };
 
     static T Read<T>(string file, Func<PEReader, MetadataReader, T> read)
     {
@@ -31,5 +33,24 @@ public class ProgramFolderTests
             names.Add(skins[0]);
         }
         Assert.Equal(new[] { "Dalvitix", "DoubleScin", "LoveScin", "OrientScin", "TYsc" }, names.Order());
+    }
+
+    [Fact] // TrayUp and OnContextMenu load these; TYsc's constructor loads its picture by pack URI
+    public void ShippedPicturesAreThereAndValid()
+    {
+        Assert.Equal(new byte[] { 0, 0, 1, 0 }, File.ReadAllBytes(Path.Combine(Dir, "Icon/solnebex.ico"))[..4]);
+        Assert.Equal(Png, File.ReadAllBytes(Path.Combine(Dir, "Image/pref.png"))[..8]);
+        Assert.Equal(Png, File.ReadAllBytes(Path.Combine(Dir, "Image/close.png"))[..8]);
+
+        var resources = Read("Scin/TYsc.2sc", (pe, md) =>
+        {
+            var res = md.GetManifestResource(md.ManifestResources.Single(h => md.GetString(md.GetManifestResource(h).Name) == "TYsc.g.resources"));
+            var blob = pe.GetSectionData(pe.PEHeaders.CorHeader!.ResourcesDirectory.RelativeVirtualAddress).GetReader();
+            blob.Offset = (int)res.Offset;
+            return blob.ReadBytes(blob.ReadInt32());
+        });
+        // pack://application:,,,/TYsc;component/Image/Tigr2.png is looked up lower-cased
+        new ResourceReader(new MemoryStream(resources)).GetResourceData("image/tigr2.png", out _, out var picture);
+        Assert.Equal(Png, picture[4..12]);
     }
 }
