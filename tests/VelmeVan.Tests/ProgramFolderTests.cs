@@ -1,5 +1,6 @@
 using System.Reflection;
 using System.Reflection.Metadata;
+using System.Reflection.Metadata.Ecma335;
 using System.Reflection.PortableExecutable;
 using System.Resources;
 using Xunit;
@@ -52,5 +53,18 @@ public class ProgramFolderTests
         // pack://application:,,,/TYsc;component/Image/Tigr2.png is looked up lower-cased
         new ResourceReader(new MemoryStream(resources)).GetResourceData("image/tigr2.png", out _, out var picture);
         Assert.Equal(Png, picture[4..12]);
+    }
+
+    [Fact] // SpeedMenuCreator.ReturnMenu and SpeedMenuItem.IconToBmp save where SolnebexStart lists menus
+    public void SpeedMenuSavesIntoTheProgramsMenuFolder()
+    {
+        var strings = Read("SpeedMenu.dll", (pe, md) =>
+        {
+            var all = new List<string>();
+            for (var h = MetadataTokens.UserStringHandle(1); !h.IsNil; h = md.GetNextHandle(h)) all.Add(md.GetUserString(h));
+            return all;
+        });
+        var folders = strings.Select(s => s.TrimEnd('/')).Where(s => s.EndsWith("/Menu"));
+        Assert.Equal(new[] { "/ZenveDex/Menu", "/ZenveDex/Menu" }, folders);
     }
 }

@@ -203,7 +203,7 @@ namespace VelmeVan
         public void ReturnMenu(string folder) //сохранение изменений меню
         {
             string path = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            path = path + "/SolnebexClock/Menu/";
+            path = path + "/ZenveDex/Menu/";
             XmlDocument XmlDoc = new XmlDocument();
             StringBuilder xmlSB = new StringBuilder();
             foreach (SpeedMenuItem smi in spdMenuList)

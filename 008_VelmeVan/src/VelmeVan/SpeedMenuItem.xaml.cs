@@ -48,7 +48,7 @@ namespace VelmeVan
             try
             {
                 string actaulPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                string path = actaulPath + "/SolnebexClock/Menu";
+                string path = actaulPath + "/ZenveDex/Menu";
                 DirectoryInfo di = new DirectoryInfo(path + "\\");
                 System.Drawing.Bitmap fImg = IconsList[0].ToBitmap();
                 FileInfo[] fi2 = di.GetFiles();
