@@ -518,6 +518,7 @@ namespace VelmeVan
                     i_scin = (IScin.IScin)Activator.CreateInstance(types[0]);
                     c_scin = (UserControl)i_scin;
                     c_scin.MouseRightButtonDown += OnContextMenu;
+                    initSolnebex.gsScin = types[0].Name;
                     if (c_scin == null) { Console.WriteLine("Close me"); }
                 }
             }
