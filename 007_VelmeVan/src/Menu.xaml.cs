@@ -118,11 +118,10 @@ namespace Menu
         }
         private void OnImage(object snd, RoutedEventArgs e)
         {
-            Microsoft.Win32.OpenFileDialog fd = new Microsoft.Win32.OpenFileDialog();
-            fd.Filter = "*.BMP;*.PNG;*.JPG;*.GIF|*.BMP;*.PNG;*.JPG;*.GIF";
-            if (fd.ShowDialog() != true) return;
-            imageTb.Text = fd.FileName;
-            if (ImageEvent != null) ImageEvent(this, new ScinEventArgs(fd.FileName));
+            string file = PickFile("*.BMP;*.PNG;*.JPG;*.GIF|*.BMP;*.PNG;*.JPG;*.GIF");
+            if (file == null) return;
+            imageTb.Text = file;
+            if (ImageEvent != null) ImageEvent(this, new ScinEventArgs(file));
         }
         private void OnImageDel(object snd, RoutedEventArgs e)
         {
@@ -150,10 +149,9 @@ namespace Menu
         }
         private void OnMelody(object snd, RoutedEventArgs e)
         {
-            Microsoft.Win32.OpenFileDialog fd = new Microsoft.Win32.OpenFileDialog();
-            fd.Filter = "*.MP3;*.WAV;*.WMA|*.MP3;*.WAV;*.WMA";
-            if (fd.ShowDialog() != true) return;
-            melody = fd.FileName;
+            string file = PickFile("*.MP3;*.WAV;*.WMA|*.MP3;*.WAV;*.WMA");
+            if (file == null) return;
+            melody = file;
             SaveAlarms();
         }
 
@@ -188,6 +186,12 @@ namespace Menu
         private static bool ReadTime(TextBox hor, TextBox min, out int h, out int m)
         {
             return Int32.TryParse(hor.Text, out h) & Int32.TryParse(min.Text, out m) && h >= 0 && h < 24 && m >= 0 && m < 60;
+        }
+        private static string PickFile(string filter)
+        {
+            Microsoft.Win32.OpenFileDialog fd = new Microsoft.Win32.OpenFileDialog();
+            fd.Filter = filter;
+            return fd.ShowDialog() == true ? fd.FileName : null;
         }
         private static Color? PickColor(Color clr)
         {
