@@ -207,7 +207,7 @@ namespace VelmeVan
             {
                 OpenFileDialog ImgD = new OpenFileDialog();
                 ImgD.Filter = "*.BMP;*.PNG;*.JPG;*.GIF;|(*.BMP;*.PNG;*.JPG;*.GIF;)";
-                ImgD.ShowDialog();
+                if (ImgD.ShowDialog() != System.Windows.Forms.DialogResult.OK) { Focus(); return; }
                 i_scin.FonImageScin(ImgD.FileName);
                 initSolnebex.gsImage = true;
                 initSolnebex.gsImagePath = ImgD.FileName;
@@ -528,6 +528,7 @@ namespace VelmeVan
                 {
                     Console.WriteLine("Close me");
                 }
+                trayico.Dispose(); Environment.Exit(1);
             }
             initSolnebex.gsColorMass = i_scin.gsColor;
             return;
@@ -580,6 +581,7 @@ namespace VelmeVan
                 {
                     Console.WriteLine("Close me");
                 }
+                trayico.Dispose(); Environment.Exit(1);
             }
             initSolnebex.gsColorMass = i_scin.gsColor;
             return;
@@ -602,15 +604,15 @@ namespace VelmeVan
         {
             double hght = SystemParameters.PrimaryScreenHeight;
             double wdth = SystemParameters.PrimaryScreenWidth;
-            if (Top < 0) { Top = 0; return; }
-            if (Left < 0) { Left = 0; return; }
-            if (Top > hght - Height) { Top = hght - Height; return; }
-            if (Left > wdth - Width) { Left = wdth - Width; return; }
+            if (Top < 0) { Top = 0; }
+            if (Left < 0) { Left = 0; }
+            if (Top > hght - Height) { Top = hght - Height; }
+            if (Left > wdth - Width) { Left = wdth - Width; }
         }
         private void ScinScale(double scale)
         {
-            Height = i_scin.gsWH.X * scale; Width = i_scin.gsWH.Y * scale;
-            viewbx.Height = i_scin.gsWH.X * scale; viewbx.Width = i_scin.gsWH.Y * scale;
+            Height = i_scin.gsWH.Y * scale; Width = i_scin.gsWH.X * scale;
+            viewbx.Height = i_scin.gsWH.Y * scale; viewbx.Width = i_scin.gsWH.X * scale;
             PositionCorrect();
         }
         private void AutoStart(Boolean isAutoStart)
@@ -619,12 +621,14 @@ namespace VelmeVan
             {
                 Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                 rk.SetValue("ZenveDex 3", Assembly.GetEntryAssembly().Location);
+                rk.Close();
                 return;
             }
             else
             {
                 Microsoft.Win32.RegistryKey rkd = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Run", true);
                 rkd.DeleteValue("ZenveDex 3", false);
+                rkd.Close();
                 return;
             }
         }
@@ -747,6 +751,7 @@ namespace VelmeVan
                             {
                                 if (DateTime.Now.Minute == arg.gsMin)
                                 {
+                                    ((DispatcherTimer)a).Stop();
                                     shutPrc.Start();
                                     proID = shutPrc.Id;
                                     shutPrc.WaitForExit(10000);
@@ -810,10 +815,11 @@ namespace VelmeVan
         }
         private void InitSpeedMenu(String xmlfile)
         {
+            FileStream xmlSt = null;
             try
             {
                 if (xmlfile == "none" || xmlfile == "non") { return; }
-                FileStream xmlSt = new FileStream(zenveDexFolderMenu + xmlfile + ".xml", FileMode.Open);
+                xmlSt = new FileStream(zenveDexFolderMenu + xmlfile + ".xml", FileMode.Open);
                 XmlReader reader = XmlReader.Create(xmlSt);
                 List<String> prog = new List<string>();
                 List<String> img = new List<string>();
@@ -841,6 +847,7 @@ namespace VelmeVan
             catch
             {
                 Console.WriteLine("SpeedMenu error");
+                if (xmlSt != null) { xmlSt.Close(); }
                 InitSpeedMenu(speedMCnt);
             }
             return;
@@ -1038,7 +1045,11 @@ namespace VelmeVan
                         am = Int32.Parse(mint);
                     }
                     catch { ah = 521; am = 522; }
-                    if (oldhour == ah && oldmin == am) { return; }
+                    if (oldhour == ah && oldmin == am)
+                    {
+                        if (ah == tickNow.Hour && am == tickNow.Minute) { return; }
+                        oldhour = -1; oldmin = -1;
+                    }
                     if (ah == tickNow.Hour && am == tickNow.Minute)
                     {
                         oldhour = ah; oldmin = am;
