@@ -86,6 +86,7 @@ namespace ScinRound
             timer.Interval = TimeSpan.FromMilliseconds(1000);
             timer.Tick += new EventHandler(MechanicsOnArrow);
             timer.Start();
+            Loaded += (s, e) => timer.Start(); Unloaded += (s, e) => timer.Stop();
             // Clips the background picture to a circle just larger than the 208-unit square, so
             // the picture stays inside the round face.
             EllipseGeometry el = new EllipseGeometry(new Rect(-2, -2, 212, 212));
@@ -318,12 +319,12 @@ namespace ScinRound
         /// <summary>
         /// Because the clip is set in the picture's own coordinates, it is shifted by the opposite
         /// of the translation to keep the circle fixed on the face: transX 10 gives a clip
-        /// rectangle starting at x 20.
+        /// rectangle starting at x -12.
         /// </summary>
         public void TranslateImageFon(double transX, double transY)
         {
             this.fonimg.RenderTransform = new TranslateTransform(transX, transY);
-            EllipseGeometry el = new EllipseGeometry(new Rect(-transX + 30, - transY + 30, 350, 350));
+            EllipseGeometry el = new EllipseGeometry(new Rect(-transX - 2, - transY - 2, 212, 212));
             fonimg.Clip = el;
         }
         public void ScaleImageFon(double scl)
@@ -338,10 +339,10 @@ namespace ScinRound
             // also clears it.
             if (url.Length > 4)
             {
-                Uri imageSource = new Uri(url);
                 try
 
                 {
+                    Uri imageSource = new Uri(url);
 
                     BitmapImage newBitmapImage = new BitmapImage(imageSource);
                     fonImg.ImageSource = newBitmapImage;

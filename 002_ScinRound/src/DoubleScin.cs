@@ -41,6 +41,7 @@ namespace ScinRound
             dt.Interval = TimeSpan.FromMilliseconds(1000d);
             dt.Tick += new EventHandler(MechanicsOnArrow);
             dt.Start();
+            Loaded += (s, e) => dt.Start(); Unloaded += (s, e) => dt.Stop();
             EllipseGeometry eg = new EllipseGeometry(new Rect(-2, -2, 212, 212));
             fonimg.Clip = eg;
             colorMass = new SColorize[] { new SColorize(0, "Корпус", 2),
@@ -190,9 +191,9 @@ namespace ScinRound
         {
             if (url.Length > 4)
             {
-                var uri = new Uri(url);
                 try
                 {                    
+                    var uri = new Uri(url);
                     BitmapImage bmp = new BitmapImage(uri);
                     fonImg.ImageSource = bmp;
                 }

@@ -87,6 +87,7 @@ namespace ScinRound
             tmr.Interval = TimeSpan.FromMilliseconds(250);
             tmr.Tick += new EventHandler(MechanicsOnArrow);
             tmr.Start();
+            Loaded += (s, e) => tmr.Start(); Unloaded += (s, e) => tmr.Stop();
 
             #region Цифровой блок
             colorMass = new IScin.SColorize[]{
@@ -332,9 +333,9 @@ namespace ScinRound
             // while creating the bitmap clears it too.
             if (url.Length > 4)
             {
-                Uri u = new Uri(url);
                 try
                 {
+                    Uri u = new Uri(url);
                     BitmapImage bmg = new BitmapImage(u);
                     fonImg.ImageSource = bmg;
                 }

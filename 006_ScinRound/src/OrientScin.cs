@@ -84,6 +84,7 @@ namespace ScinRound
             myDispatcherTimer.Interval = TimeSpan.FromMilliseconds(1000);
             myDispatcherTimer.Tick += new EventHandler(MechanicsOnArrow);
             myDispatcherTimer.Start();
+            Loaded += (s, e) => myDispatcherTimer.Start(); Unloaded += (s, e) => myDispatcherTimer.Stop();
 
             // Starting clip of 215 by 215 at the origin; TranslateImageFon swaps it for a 212
             // square at (-2,-2).
@@ -374,14 +375,14 @@ namespace ScinRound
         public void FonImageScin(string url)
         //подгрузка картинки для фона циферблата
         {
-            // Strings of four characters or fewer clear the picture. new Uri is outside the try,
-            // so a malformed or relative path throws to the caller.
+            // Strings of four characters or fewer clear the picture; a malformed or relative path
+            // clears it too.
             if (url.Length > 4)
             {
                 
-                Uri uriSource = new Uri(url);
                 try
                 {
+                Uri uriSource = new Uri(url);
                 
                 BitmapImage bmImg = new BitmapImage(uriSource);
                 fonImg.ImageSource = bmImg;

@@ -74,6 +74,7 @@ namespace ScinRound
             timerStart.Interval = TimeSpan.FromMilliseconds(1000.0);
             timerStart.Tick += new EventHandler(MechanicsOnArrow);
             timerStart.Start();
+            Loaded += (s, e) => timerStart.Start(); Unloaded += (s, e) => timerStart.Stop();
 
             colorMass = new SColorize[]
             {
