@@ -58,7 +58,7 @@ namespace VelmeVan
 
         private void DekartDrw(int i,double startAngl,double r)//Отрисовка по декартовым координатам
         {              
-            angl = 360 / i;
+            angl = 360.0 / i;
             for (int j=0;j<i;j++)
             { 
                 smi = new SpeedMenuItem();
@@ -115,7 +115,7 @@ namespace VelmeVan
             { 
                 DoubleAnimation myOpacityAnimation = new DoubleAnimation();
                 myOpacityAnimation.Duration = new Duration(TimeSpan.FromSeconds(0.4));
-                myOpacityAnimation.To = 255;
+                myOpacityAnimation.To = 1;
                 spdMenuList[i].BeginAnimation(Canvas.OpacityProperty, myOpacityAnimation);         
             }
         }
@@ -138,9 +138,10 @@ namespace VelmeVan
         private void FDekartDrw(double startAngl,double r) //функция при скроле
         {            
             cnv.Children.Clear();
+            coordList.Clear();
             foreach(SpeedMenuItem smi1 in fspdMenuList)
             {
-                DrawLns(startAngl,80,smi1);                
+                DrawLns(startAngl,r,smi1);                
                 startAngl += angl;
             }            
         }
@@ -177,7 +178,7 @@ namespace VelmeVan
             cnv.Height = 200;
             cnv.Width = 200;
             if (menuICnt == 0) { menuICnt = 5; }
-            angl = 360 / menuICnt;
+            angl = 360.0 / menuICnt;
             double startAngl = 0;
             for (int i = 0; i < runlst.Count;i++ )
             {
@@ -185,9 +186,15 @@ namespace VelmeVan
                 {
                     smi = new SpeedMenuItem();
                     smi.gsPthRun = runlst[i];
-                    Uri bmpPath = new Uri(imglst[i]);
-                    BitmapImage bmp = new BitmapImage(bmpPath);
-                    smi.gsImgUri = bmp;
+                    try
+                    {
+                        Uri bmpPath = new Uri(imglst[i]);
+                        BitmapImage bmp = new BitmapImage(bmpPath);
+                        smi.gsImgUri = bmp;
+                    }
+                    catch
+                    {
+                    }
                     DrawLns(startAngl, rad, smi);
                     spdMenuList.Add(smi);
                     startAngl += angl;

@@ -36,9 +36,9 @@ namespace VelmeVan
             FD = new OpenFileDialog();
             FD.Multiselect = false;
             FD.Filter = "exe files (*.exe)|*.exe";
-            FD.ShowDialog();
+            if (FD.ShowDialog() != true) { return; }
             ig = new IconGet();
-            String filename = FD.SafeFileName;
+            String filename = FD.FileName.Replace(':', '_').Replace('\\', '_');
             this.gsImgUri = IconToBmp(ig.LoadFileToList(FD.FileName), filename);
             this.gsPthRun = FD.FileName;
         }
@@ -51,6 +51,7 @@ namespace VelmeVan
                 string path = actaulPath + "/ZenveDex/Menu";
                 DirectoryInfo di = new DirectoryInfo(path + "\\");
                 System.Drawing.Bitmap fImg = IconsList[0].ToBitmap();
+                foreach (System.Drawing.Icon icn in IconsList) { if (icn != null) { icn.Dispose(); } }
                 FileInfo[] fi2 = di.GetFiles();
                 bool fileIs = false;
                 foreach (FileInfo fil in fi2)
@@ -65,6 +66,7 @@ namespace VelmeVan
                     fImg.Save(path + "\\" + icnName);
                     fileIs = false;
                 }
+                fImg.Dispose();
                 Uri uri = new Uri(path + "\\" + icnName);
                 BitmapImage bitmap = new BitmapImage(uri);
                 return bitmap;
@@ -90,6 +92,7 @@ namespace VelmeVan
                 p.StartInfo.FileName = runStr;
                 p.EnableRaisingEvents = true;
                 p.Start();
+                p.Dispose();
             }
             catch(Exception ex)
             {
