@@ -10,7 +10,7 @@ using Microsoft.Win32;
 namespace VelmeVan
 {
     /// <summary>
-    /// Логика взаимодействия для SpeedIFMenu.xaml
+    /// Логика взаимодействия для SpeedMenuItem.xaml
     /// </summary>
     public partial class SpeedMenuItem : UserControl //Создание элемента избранного меню
     {

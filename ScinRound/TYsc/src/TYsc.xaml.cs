@@ -20,7 +20,7 @@ using System.Collections.Generic;
 namespace ScinRound
 {
     /// <summary>
-    /// Логика взаимодействия для BaseScin.xaml
+    /// Логика взаимодействия для TYsc.xaml
     /// </summary>
     public partial class TYsc : UserControl, IScin.IScin
     {
