@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Windows.Input;
 using System.Windows.Media.Animation;
 
 namespace VelmeVan
@@ -21,18 +20,18 @@ namespace VelmeVan
         public DialogWnd()
         {
             this.InitializeComponent();
-            this.txtbrd.BorderBrush = (System.Windows.Media.Brush)System.Windows.Application.Current.FindResource((object)"labelBrush");
-            this.txtbrd.Background = (System.Windows.Media.Brush)System.Windows.Application.Current.FindResource((object)"backBrush");
-            this.txtbrd.MouseEnter += (MouseEventHandler)((a, b) => this.txtbrd.BorderThickness = new Thickness(1.2));
-            this.txtbrd.MouseLeave += (MouseEventHandler)((a, b) => this.txtbrd.BorderThickness = new Thickness(0.5));
-            this.Loaded += (RoutedEventHandler)((a, b) =>
+            this.txtbrd.BorderBrush = (System.Windows.Media.Brush)System.Windows.Application.Current.FindResource("labelBrush");
+            this.txtbrd.Background = (System.Windows.Media.Brush)System.Windows.Application.Current.FindResource("backBrush");
+            this.txtbrd.MouseEnter += (a, b) => this.txtbrd.BorderThickness = new Thickness(1.2);
+            this.txtbrd.MouseLeave += (a, b) => this.txtbrd.BorderThickness = new Thickness(0.5);
+            this.Loaded += (a, b) =>
             {
                 DoubleAnimation doubleAnimation = new DoubleAnimation();
-                doubleAnimation.Duration = new System.Windows.Duration((TimeSpan)System.TimeSpan.FromMilliseconds(700.0));
-                doubleAnimation.From = new double?(0.0);
-                doubleAnimation.To = new double?(1.0);
-                this.BeginAnimation(OpacityProperty, (AnimationTimeline)doubleAnimation);
-            });
+                doubleAnimation.Duration = new System.Windows.Duration(System.TimeSpan.FromMilliseconds(700.0));
+                doubleAnimation.From = 0.0;
+                doubleAnimation.To = 1.0;
+                this.BeginAnimation(OpacityProperty, doubleAnimation);
+            };
         }
 
         private void OnSaveClick(object snd, EventArgs e)
@@ -50,7 +49,7 @@ namespace VelmeVan
             EventHandler<ClickEventArgs> okOrCanselClick = this.OkOrCanselClick;
             if (okOrCanselClick == null)
                 return;
-            okOrCanselClick((object)this, e);
+            okOrCanselClick(this, e);
         }
 
         public void LoadClick(bool isYN)

@@ -118,7 +118,7 @@ namespace VelmeVan
             Loaded += (a, b) =>
             {
                 DoubleAnimation aLogo = new DoubleAnimation();
-                aLogo.Duration = (Duration)new TimeSpan(0, 0, 0, 0, 500);
+                aLogo.Duration = new TimeSpan(0, 0, 0, 0, 500);
                 aLogo.From = 0; aLogo.To = 1;
                 BeginAnimation(OpacityProperty, aLogo);
                 return;
@@ -733,12 +733,11 @@ namespace VelmeVan
                 menu.shutevent += (s, arg) =>
                 {
                     shutPrc = new Process();
-                    int proID = 0;
                     shutPrc.StartInfo.FileName = "C:\\Windows\\System32\\shutdown.exe";
                     shutPrc.StartInfo.Arguments = "-s -f -t 10";
                     shutPrc.StartInfo.CreateNoWindow = true;
                     shutPrc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                    initSolnebex.gsTimeSD = new Point((double)arg.gsHor, (double)arg.gsMin); initSolnebex.gsShut = arg.gsCheck;
+                    initSolnebex.gsTimeSD = new Point(arg.gsHor, arg.gsMin); initSolnebex.gsShut = arg.gsCheck;
                     if (arg.gsCheck)
                     {
                         shutTmr = new DispatcherTimer();
@@ -753,7 +752,6 @@ namespace VelmeVan
                                 {
                                     ((DispatcherTimer)a).Stop();
                                     shutPrc.Start();
-                                    proID = shutPrc.Id;
                                     shutPrc.WaitForExit(10000);
                                     if (!shutPrc.HasExited) { shutPrc.Kill(); }
                                     shutPrc.Close();

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Input;
 using System.Windows.Media;
 
 namespace VelmeVan
@@ -13,12 +12,12 @@ namespace VelmeVan
         public SpeedItemPanel(string nm)
         {
             this.InitializeComponent();
-            this.Background = (Brush)Brushes.Transparent;
+            this.Background = Brushes.Transparent;
             this.Width = 100.0;
             this.myName.Text = nm;
-            this.ToolTip = (object)this.myName.Text;
-            this.txtbrd.MouseEnter += (MouseEventHandler)((a, b) => this.txtbrd.BorderThickness = new Thickness(1.2));
-            this.txtbrd.MouseLeave += (MouseEventHandler)((a, b) => this.txtbrd.BorderThickness = new Thickness(0.5));
+            this.ToolTip = this.myName.Text;
+            this.txtbrd.MouseEnter += (a, b) => this.txtbrd.BorderThickness = new Thickness(1.2);
+            this.txtbrd.MouseLeave += (a, b) => this.txtbrd.BorderThickness = new Thickness(0.5);
         }
 
         public string gsName

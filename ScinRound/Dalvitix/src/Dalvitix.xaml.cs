@@ -122,10 +122,6 @@ namespace ScinRound
         /// <param name="clr">Цвет для окраски</param>
         public void ColoredCnvScin(Color clr)
         {
-            List<byte> listby = new List<byte>();
-            listby.Add(clr.R); listby.Add(clr.G); listby.Add(clr.B);
-            List<byte> lb = listby;
-            lb.Sort();
             Color clr3 = Color.FromRgb(200, 200, 200);
             GradientStopCollection gsstp = new GradientStopCollection();
             gsstp.Add(new GradientStop(clr, 0.0));

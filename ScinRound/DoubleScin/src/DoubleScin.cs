@@ -64,9 +64,6 @@ namespace ScinRound
         }
         public void ColoredCnvScin(Color clr) // Окраска корпуса (Редактируемый)
         {
-            var l1 = new List<byte> { };
-            l1.Add(clr.R); l1.Add(clr.G); l1.Add(clr.B);
-            l1.Sort();
             Color colb = Color.FromRgb(180, 180, 180);
             var grcolstop = new GradientStopCollection();
             grcolstop.Add(new GradientStop(colb, 0.4));

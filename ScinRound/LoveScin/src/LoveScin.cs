@@ -45,7 +45,7 @@ namespace ScinRound
         private string[] xmlshem = { "Циферблат", "Стрелки", "Точки", "Цифры" };
         public string[] gsXmlShem
         {
-            get { return (this.xmlshem); }
+            get { return this.xmlshem; }
         }
 
         /// <summary>
@@ -55,17 +55,17 @@ namespace ScinRound
         private IScin.SColorize[] colorMass;
         public IScin.SColorize[] gsColor
         {
-            get { return (this.colorMass); }
+            get { return this.colorMass; }
         }
 
-        public global::System.Windows.Point gsWH
+        public Point gsWH
         {
             get
             {
                 // Width and Height are set on the control in its XAML.
-                return (new Point(
+                return new Point(
                     this.Width,
-                    this.Height));
+                    this.Height);
             }
         }
 
@@ -389,12 +389,12 @@ namespace ScinRound
         public int gsPos
         {
             // Fixed at 4; nothing in this class changes it.
-            get { return (this.countScin); }
+            get { return this.countScin; }
         }
 
         public int gsMenuPos
         {
-            get { return (ScinRound.LoveScin.menuPos); }
+            get { return menuPos; }
         }
     }
 }

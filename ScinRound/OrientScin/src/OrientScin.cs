@@ -260,7 +260,7 @@ namespace ScinRound
                 }
                 catch
                 {; }
-                XmlElement scinnode = (XmlElement)xDoc.CreateElement(elementname);
+                XmlElement scinnode = xDoc.CreateElement(elementname);
                 scinnode.SetAttribute("R", c.R.ToString());
                 scinnode.SetAttribute("G", c.G.ToString());
                 scinnode.SetAttribute("B", c.B.ToString());
@@ -288,9 +288,9 @@ namespace ScinRound
                 if (e.HasAttributes)
                 {
                     byte r, g, b;
-                    r = byte.Parse(((XmlElement)e).GetAttribute("R"));
-                    g = byte.Parse(((XmlElement)e).GetAttribute("G"));
-                    b = byte.Parse(((XmlElement)e).GetAttribute("B"));
+                    r = byte.Parse(e.GetAttribute("R"));
+                    g = byte.Parse(e.GetAttribute("G"));
+                    b = byte.Parse(e.GetAttribute("B"));
                     this.SelectiveColor(i, System.Windows.Media.Color.FromRgb(r, g, b));
                 }
             }

@@ -117,12 +117,6 @@ namespace ScinRound
 
         public void ColoredCnvScin(Color clr)//метод цветового оформления фона
         {
-            List<byte> lst = new List<byte>();
-            lst.Add(clr.R);
-            lst.Add(clr.G);
-            lst.Add(clr.B);
-            lst.Sort();
-
             // Gives a vertical gradient that starts in the chosen colour at the top, turns light
             // grey just past the middle (0.53) and ends in the chosen colour at the bottom.
             Color clr1 = Color.FromRgb(200, 200, 200);
