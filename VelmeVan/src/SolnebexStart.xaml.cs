@@ -31,7 +31,7 @@ namespace VelmeVan
     /// </summary>
     public partial class SolnebexStart
     {
-        private String basepath, scinpath, iconpath, appdata, zenveDexFolderGlobal, zenveDexFolderMenu, alarmpath;
+        private String basepath, scinpath, iconpath, appdata, zenveDexGlobalConf, zenveDexFolderMenu, alarmpath;
         private OpenOrCloseMenu openCloseMenu;
         private SpeedMenuCreator speedmenu;
         private bool isOpenSpeedMenu, isSaveMnu, isVarMenu, isSpeedPreff;
@@ -68,7 +68,7 @@ namespace VelmeVan
             hour = "512"; mint = "513";
             InitializeComponent();
             appdata = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            zenveDexFolderGlobal = appdata + "/ZenveDex/globalconf.xml";
+            zenveDexGlobalConf = appdata + "/ZenveDex/globalconf.xml";
             zenveDexFolderMenu = appdata + "/ZenveDex/Menu/";
             try
             {
@@ -267,11 +267,11 @@ namespace VelmeVan
         }
         private void StartPrefferenseXML()
         {
-            if (!File.Exists(zenveDexFolderGlobal))
+            if (!File.Exists(zenveDexGlobalConf))
             {
                 GlobalConfCreator();
             }
-            XmlReader reader = XmlReader.Create(zenveDexFolderGlobal);
+            XmlReader reader = XmlReader.Create(zenveDexGlobalConf);
             while (reader.Read())
             {
                 if (reader.NodeType == XmlNodeType.Element)
@@ -354,10 +354,10 @@ namespace VelmeVan
         }
         private void GlobalConfCreator()
         {
-            File.Create(zenveDexFolderGlobal).Close();
+            File.Create(zenveDexGlobalConf).Close();
             XmlWriterSettings zenveDexXws = new XmlWriterSettings();
             zenveDexXws.Indent = true;
-            XmlWriter writer = XmlWriter.Create(zenveDexFolderGlobal, zenveDexXws);
+            XmlWriter writer = XmlWriter.Create(zenveDexGlobalConf, zenveDexXws);
             writer.WriteStartDocument(); // Начало.
             writer.WriteStartElement("Configuration"); // Записываем корневой элемент.
             writer.WriteStartElement("Scin"); // <Scin>
@@ -402,9 +402,9 @@ namespace VelmeVan
             {
                 XmlDocument globalConfXML = new XmlDocument();
                 globalConfXML.XmlResolver = null;
-                if (!File.Exists(zenveDexFolderGlobal))
+                if (!File.Exists(zenveDexGlobalConf))
                 { GlobalConfCreator(); }
-                globalConfXML.Load(zenveDexFolderGlobal);
+                globalConfXML.Load(zenveDexGlobalConf);
                 XmlNode node;
                 XmlElement element;
 
@@ -478,7 +478,7 @@ namespace VelmeVan
                 element = globalConfXML.CreateElement("SpeedMenu");
                 element.InnerText = initSolnebex.gsMenuName;
                 globalConfXML.DocumentElement.AppendChild(element);
-                globalConfXML.Save(zenveDexFolderGlobal);
+                globalConfXML.Save(zenveDexGlobalConf);
             }
             catch (Exception e) { Console.WriteLine("WriteConf:" + e.Message); }
         }
@@ -990,9 +990,9 @@ namespace VelmeVan
         private void InitAlarm()
         {
             DateTime now = DateTime.Now;
-            String TM1 = IntToString(now.Hour), TM2 = IntToString(now.Minute);
-            String TimeNow = TM1 + TM2;
-            String HourStr = "", MintStr = ""; Boolean isHF = false; Int32 Cnt = 0;
+            String hourNow = IntToString(now.Hour), minNow = IntToString(now.Minute);
+            String TimeNow = hourNow + minNow;
+            String HourStr = "", MintStr = ""; Boolean isFirst = false; Int32 alarmCnt = 0;
             if (File.Exists(alarmpath))
             {
                 XmlDocument alr = new XmlDocument();
@@ -1004,19 +1004,19 @@ namespace VelmeVan
                 {
                     if (nodes[i].Name != "melody")
                     {
-                        Cnt = Cnt + 1;
+                        alarmCnt = alarmCnt + 1;
                         XmlElement xe = (XmlElement)nodes[i];
                         int cHr = Int32.Parse(xe.GetAttribute("hor"));
                         int cMn = Int32.Parse(xe.GetAttribute("min"));
-                        String TM3 = IntToString(cHr);
-                        String TM4 = IntToString(cMn);
-                        TM3 += TM4;
-                        if (isHF == false)
+                        String alarmTime = IntToString(cHr);
+                        String alarmMin = IntToString(cMn);
+                        alarmTime += alarmMin;
+                        if (isFirst == false)
                         {
                             hour = "512"; HourStr = IntToString(cHr); MintStr = IntToString(cMn);
-                            isHF = true;
+                            isFirst = true;
                         }
-                        if (Int32.Parse(TM3) > Int32.Parse(TimeNow))
+                        if (Int32.Parse(alarmTime) > Int32.Parse(TimeNow))
                         {
                             hour = IntToString(cHr); mint = IntToString(cMn);
                             break;
@@ -1028,7 +1028,7 @@ namespace VelmeVan
                 if (hour == "512") { hour = HourStr; mint = MintStr; }
             }
             if (dt != null) { dt.Stop(); }
-            if (Cnt > 0)
+            if (alarmCnt > 0)
             {
                 dt = new DispatcherTimer();
                 dt.Interval = TimeSpan.FromSeconds(1);

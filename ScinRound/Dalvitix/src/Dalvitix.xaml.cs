@@ -186,7 +186,7 @@ namespace ScinRound
         public void ColoredArrScin(Color clr)
         {
             Color clr1 = Color.FromRgb(250, 250, 250);
-            SolidColorBrush clr2 = new SolidColorBrush(clr);
+            SolidColorBrush arrBrush = new SolidColorBrush(clr);
             GradientStopCollection gs = new GradientStopCollection();
             gs.Add(new GradientStop(clr, 0.4));
             gs.Add(new GradientStop(clr1, 0.5));
@@ -195,8 +195,8 @@ namespace ScinRound
             grad.GradientStops = gs;
             grad.StartPoint = new Point(0, 0);
             grad.EndPoint = new Point(1, 0);
-            this.leftarrow.Fill = clr2;
-            this.rightarrow.Fill = clr2;
+            this.leftarrow.Fill = arrBrush;
+            this.rightarrow.Fill = arrBrush;
             this.min.Fill = grad;
             this.hor.Fill = grad;
         }
@@ -239,11 +239,11 @@ namespace ScinRound
                 catch { }
                 // The new element is appended last, so the order of parts in the file follows the
                 // order of their most recent changes.
-                var xmlPerson = xmlDocument.CreateElement(elementname);
-                xmlPerson.SetAttribute("R", c.R.ToString());
-                xmlPerson.SetAttribute("G", c.G.ToString());
-                xmlPerson.SetAttribute("B", c.B.ToString());
-                xmlDocument.DocumentElement.AppendChild(xmlPerson);
+                var partElement = xmlDocument.CreateElement(elementname);
+                partElement.SetAttribute("R", c.R.ToString());
+                partElement.SetAttribute("G", c.G.ToString());
+                partElement.SetAttribute("B", c.B.ToString());
+                xmlDocument.DocumentElement.AppendChild(partElement);
 
                 xmlDocument.Save(pathcolor);
             }
@@ -263,15 +263,15 @@ namespace ScinRound
                 XmlDocument xmlDocument = new XmlDocument();
                 xmlDocument.XmlResolver = null;
                 xmlDocument.Load(pathcolor);
-                XmlNode personnode = xmlDocument.SelectSingleNode("Scin/" + str);
+                XmlNode partNode = xmlDocument.SelectSingleNode("Scin/" + str);
 
-                XmlElement persone = (XmlElement)personnode;
-                if (persone.HasAttributes)
+                XmlElement partElement = (XmlElement)partNode;
+                if (partElement.HasAttributes)
                 {
                     // Values must be 0 to 255 to parse as bytes.
-                    byte r = byte.Parse(persone.GetAttribute("R"));
-                    byte g = byte.Parse(persone.GetAttribute("G"));
-                    byte b = byte.Parse(persone.GetAttribute("B"));
+                    byte r = byte.Parse(partElement.GetAttribute("R"));
+                    byte g = byte.Parse(partElement.GetAttribute("G"));
+                    byte b = byte.Parse(partElement.GetAttribute("B"));
 
                     // Going through SelectiveColor writes the same color back to the file, so
                     // every start-up rewrites each stored element.
@@ -379,33 +379,33 @@ namespace ScinRound
             }
             // Hour is 0 to 23, so afternoon angles pass 360, which draws the same as 12 hours
             // earlier: 14 gives 420, drawn as 60 degrees.
-            double angle1 = dateTm.Hour * 30;
-            double angle2 = dateTm.Minute * 6;
-            double angle3 = dateTm.Second * 6;
+            double horAngle = dateTm.Hour * 30;
+            double minAngle = dateTm.Minute * 6;
+            double secAngle = dateTm.Second * 6;
             // плавные позиции
             if (dateTm.Minute >= 15 && dateTm.Minute < 30)
             {
-                angle1 += 7.5;
+                horAngle += 7.5;
             }
             else if (dateTm.Minute >= 30 && dateTm.Minute < 45)
             {
-                angle1 += 15;
+                horAngle += 15;
             }
             else if (dateTm.Minute >= 45)
             {
-                angle1 += 22.5;
+                horAngle += 22.5;
             }
 
             // Each hand and its paired white path get the same angle so they turn together; each
             // transform rotates about the path's own origin.
-            this.hor.RenderTransform = new RotateTransform(angle1);
-            this.whithor.RenderTransform = new RotateTransform(angle1);
+            this.hor.RenderTransform = new RotateTransform(horAngle);
+            this.whithor.RenderTransform = new RotateTransform(horAngle);
 
 
-            this.min.RenderTransform = new RotateTransform(angle2);
-            this.whitmin.RenderTransform = new RotateTransform(angle2);
+            this.min.RenderTransform = new RotateTransform(minAngle);
+            this.whitmin.RenderTransform = new RotateTransform(minAngle);
 
-            this.sec.RenderTransform = new RotateTransform(angle3);
+            this.sec.RenderTransform = new RotateTransform(secAngle);
           
         }
     }

@@ -141,10 +141,10 @@ namespace ScinRound
                 XmlElement el = (XmlElement)node;
                 if (el.HasAttributes == true)
                 {
-                    var stringR = byte.Parse(el.GetAttribute("R"));
-                    var stringG = byte.Parse(el.GetAttribute("G"));
-                    var stringB = byte.Parse(el.GetAttribute("B"));
-                    SelectiveColor(i, Color.FromRgb(stringR, stringG, stringB));
+                    var r = byte.Parse(el.GetAttribute("R"));
+                    var g = byte.Parse(el.GetAttribute("G"));
+                    var b = byte.Parse(el.GetAttribute("B"));
+                    SelectiveColor(i, Color.FromRgb(r, g, b));
                 }
             }
             catch (Exception e)

@@ -252,8 +252,8 @@ namespace ScinRound
                 // A missing file, a missing element (elem is then null) or a bad number all end in
                 // the catch below, leaving the colour unchanged.
                 xdoc.Load(this.pathcolor);
-                XmlNode delNode = xdoc.SelectSingleNode("Scin/" + str);
-                XmlElement elem = (XmlElement)delNode;
+                XmlNode node = xdoc.SelectSingleNode("Scin/" + str);
+                XmlElement elem = (XmlElement)node;
                 if (elem.HasAttributes)
                 {
                     // byte.Parse takes 0–255 only; a larger value throws and is caught below.

@@ -243,9 +243,9 @@ namespace ScinRound
         private void MechanicsOnArrow(object sender, EventArgs e)//таймер и методы анимации интерфейса
         {
             dateTm = DateTime.Now;
-            int mnt = dateTm.Second, mn = dateTm.Minute, hr = dateTm.Hour;
+            int sec = dateTm.Second, mn = dateTm.Minute, hr = dateTm.Hour;
 
-            ParsingTime(mnt);
+            ParsingTime(sec);
             BigLittle blMin = ParsingTime(mn);
             BigLittle blHor = ParsingTime(hr);
 
@@ -257,14 +257,14 @@ namespace ScinRound
 
             // Day and month are padded to two digits, for example day 5 and month 3 give "05" and
             // "03".
-            string day = "", mn1 = "";
+            string day = "", month = "";
             if (dateTm.Day < 10) day = "0" + dateTm.Day;
             else day = dateTm.Day.ToString();
-            if (dateTm.Month < 10) mn1 = "0" + dateTm.Month;
-            else mn1 = dateTm.Month.ToString();
+            if (dateTm.Month < 10) month = "0" + dateTm.Month;
+            else month = dateTm.Month.ToString();
 
             // The year is printed as its value minus 2000, with no padding.
-            datetb.Text = day + "." + mn1 + "." + (dateTm.Year - 2000);
+            datetb.Text = day + "." + month + "." + (dateTm.Year - 2000);
         }
 
         /// <summary>
