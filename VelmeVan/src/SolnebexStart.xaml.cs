@@ -234,7 +234,7 @@ namespace VelmeVan
         }
         private void TrayUp()
         {
-            trayico = new NotifyIcon { Icon = new System.Drawing.Icon(AppDomain.CurrentDomain.BaseDirectory + iconpath + "solnebex.ico"), Visible = true, Text = "ZenveDex 0.3.3" };
+            trayico = new NotifyIcon { Icon = new System.Drawing.Icon(basepath + iconpath + "solnebex.ico"), Visible = true, Text = "ZenveDex 0.3.3" };
             trayico.MouseClick += (a, b) =>
             {
                 Focus();
